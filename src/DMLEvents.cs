@@ -1,0 +1,79 @@
+using System;
+
+namespace calteFen.Base.Logging
+{
+	/// <summary>
+	/// Events zur Protokollierung
+	/// </summary>
+	public abstract class DMLEvents
+	{
+		/// <summary>
+		/// Delegate zum Protokollieren
+		/// </summary>
+		/// <param name="strLog">Zeichenkette zur Protokollierung</param>
+		/// <param name="ex">Exception zur Protokollierung</param>
+		public delegate void DelegateCentralEventException(string strLog, Exception ex);
+		/// <summary>
+		/// Backing field for the explicit add and remove accessors; it stays null until the first
+		/// handler subscribes.
+		/// </summary>
+		private event DelegateCentralEventException _LogEvent;
+		/// <summary>
+		/// Protokollierung
+		/// </summary>
+		public event DelegateCentralEventException LogEvent
+		{
+			add { this._LogEvent += value; }
+			remove { this._LogEvent -= value; }
+		}
+		/// <summary>
+		/// Die LogEvents erfüllen
+		/// </summary>
+		/// <param name="strLog">Zeichenkette die protokolliert werden soll</param>
+		protected void CastLogEvent(string strLog)
+		{
+			// Raises the event with a null exception. With no subscriber the field is null and
+			// this call throws NullReferenceException.
+			this._LogEvent(strLog, null);
+		}
+
+		/// <summary>
+		/// Die LogEvents erfüllen
+		/// </summary>
+		/// <param name="strLog">Zeichenkette die protokolliert werden soll</param>
+		/// <param name="ex">Ausnahme die protokolliert werden soll</param>
+		protected void CastLogEvent(string strLog, Exception ex)
+		{
+			// Same as the one-argument overload: it throws NullReferenceException when no listener
+			// is attached.
+			this._LogEvent(strLog, ex);
+		}
+
+		/// <summary>
+		/// Protokollierung in eine Log-Datei
+		/// </summary>
+		/// <param name="strLog">Protokollmeldung</param>
+		public virtual void WriteLog(string strLog)
+		{
+			MessageHandler.WriteToLogFile(strLog);
+		}
+
+		/// <summary>
+		/// Protokollierung in eine Log-Datei
+		/// </summary>
+		/// <param name="strLog">Protokollmeldung</param>
+		/// <param name="ex">Ausnahme</param>
+		public virtual void WriteLog(string strLog, Exception ex)
+		{
+			// Unlike the one-argument overload, this writes the entry to the log and then shows a
+			// modal error dialog.
+			MessageHandler.ShowErrorDialog(strLog, ex);
+		}
+		/// <summary>
+		/// eigentlicher Konstruktor
+		/// </summary>
+		protected DMLEvents()
+		{
+		}
+	}
+}
