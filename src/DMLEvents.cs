@@ -32,9 +32,9 @@ namespace calteFen.Base.Logging
 		/// <param name="strLog">Zeichenkette die protokolliert werden soll</param>
 		protected void CastLogEvent(string strLog)
 		{
-			// Raises the event with a null exception. With no subscriber the field is null and
-			// this call throws NullReferenceException.
-			this._LogEvent(strLog, null);
+			// Raises the event with a null exception, only when a handler is subscribed.
+			if (this._LogEvent != null)
+				this._LogEvent(strLog, null);
 		}
 
 		/// <summary>
@@ -44,9 +44,9 @@ namespace calteFen.Base.Logging
 		/// <param name="ex">Ausnahme die protokolliert werden soll</param>
 		protected void CastLogEvent(string strLog, Exception ex)
 		{
-			// Same as the one-argument overload: it throws NullReferenceException when no listener
-			// is attached.
-			this._LogEvent(strLog, ex);
+			// Same as the one-argument overload: without a listener nothing happens.
+			if (this._LogEvent != null)
+				this._LogEvent(strLog, ex);
 		}
 
 		/// <summary>
