@@ -22,7 +22,7 @@ namespace calteFen.Base.Logging
 			txtText.ScrollBars = ScrollBars.Both;
 			txtText.WordWrap = false;
 			txtText.Dock = DockStyle.Fill;
-			txtText.Text = strText + "\r\n" + ex.ToString();
+			txtText.Text = (ex == null) ? strText : strText + "\r\n" + ex.ToString();
 
 			Button btnOK = new Button();
 			btnOK.Text = "OK";

@@ -188,9 +188,8 @@ namespace calteFen.Base.Logging
 		{
 			if (strLogFile != null)
 			{
-				// An explicit log file is always written at INFO. Without one, the overload used
-				// below writes at ERROR.
-				WriteToLogFile(strText, ex, strLogFile, EnuLogLevel.INFO);
+				// An explicit log file is written at ERROR, like the overload used below.
+				WriteToLogFile(strText, ex, strLogFile, EnuLogLevel.ERROR);
 			}
 			else
 			{
@@ -198,10 +197,9 @@ namespace calteFen.Base.Logging
 			}
 
 			// Without log4net the exception text is shown in a standard message box; with log4net
-			// the custom ErrorDialog is used. ex must not be null, because ToString is called on
-			// it and ErrorDialog is given it.
+			// the custom ErrorDialog is used. Without an exception only the text is shown.
 			if (!_BlnUseLog4Net)
-				MessageBox.Show(strText + "\r\n" + ex.ToString(), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				MessageBox.Show((ex == null) ? strText : strText + "\r\n" + ex.ToString(), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			else
 				ShowCustomErrorDialog(strText, ex);
 		}
@@ -274,10 +272,11 @@ namespace calteFen.Base.Logging
 
 				if (strLogFile != null)
 				{
-					// strLogFile must contain a backslash, since LastIndexOf returns -1 otherwise
-					// and Substring throws. The directory is never created, so a missing directory
-					// causes the exception below.
-					if (!Directory.Exists(strLogFile.Substring(0, strLogFile.LastIndexOf("\\"))))
+					// The directory is the part before the last backslash or slash; a plain file
+					// name has none to check. The directory is never created, so a missing
+					// directory causes the exception below.
+					int intPos = strLogFile.LastIndexOfAny(new char[] { '\\', '/' });
+					if (intPos > 0 && !Directory.Exists(strLogFile.Substring(0, intPos)))
 					{
 						throw new Exception(strLogFile + " kann nicht erstellt werden!");
 					}

@@ -124,6 +124,7 @@ namespace calteFen.Base.Logging.Tests
 			string strShown = Answer("OK", () => MessageHandler.ShowErrorDialog("Speichern fehlgeschlagen", new IOException("Platte voll")));
 			Assert.StartsWith("MessageBoxForm: Speichern fehlgeschlagen\r\nSystem.IO.IOException: Platte voll", strShown);
 			Assert.Contains("] Speichern fehlgeschlagen\r\nSystem.IO.IOException: Platte voll", Read(DailyFile).Substring(strBefore.Length));
+			Assert.StartsWith("MessageBoxForm: Ohne Ausnahme", Answer("OK", () => MessageHandler.ShowErrorDialog("Ohne Ausnahme", null)));
 		}
 
 		[Fact]
@@ -132,6 +133,7 @@ namespace calteFen.Base.Logging.Tests
 			string strShown = Answer("OK", () => MessageHandler.ShowCustomErrorDialog("Laden fehlgeschlagen", new IOException("Datei fehlt")));
 			Assert.StartsWith("ErrorDialog: ", strShown);
 			Assert.Contains("Laden fehlgeschlagen\r\nSystem.IO.IOException: Datei fehlt", strShown);
+			Assert.Equal("ErrorDialog: Ohne Ausnahme\nOK\n", Answer("OK", () => MessageHandler.ShowCustomErrorDialog("Ohne Ausnahme", null)));
 		}
 
 		/// <summary>
