@@ -306,7 +306,7 @@ namespace calteFen.Base.Logging
 					strLogTextToWrite = strText + "\r\n" + ex.ToString();
 					if (_BlnUseLog4Net)
 					{
-						CLogger.WriteLog(pLogLevel, strLogTextToWrite); ;
+						CLogger.WriteLog(pLogLevel, strLogTextToWrite);
 					}
 					else
 					{
@@ -320,7 +320,7 @@ namespace calteFen.Base.Logging
 				strLogTextToWrite = strText;
 				if (_BlnUseLog4Net)
 				{
-					CLogger.WriteLog(pLogLevel, strLogTextToWrite); ;
+					CLogger.WriteLog(pLogLevel, strLogTextToWrite);
 				}
 				else
 				{
