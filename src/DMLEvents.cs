@@ -14,18 +14,9 @@ namespace calteFen.Base.Logging
 		/// <param name="ex">Exception zur Protokollierung</param>
 		public delegate void DelegateCentralEventException(string strLog, Exception ex);
 		/// <summary>
-		/// Backing field for the explicit add and remove accessors; it stays null until the first
-		/// handler subscribes.
-		/// </summary>
-		private event DelegateCentralEventException _LogEvent;
-		/// <summary>
 		/// Protokollierung
 		/// </summary>
-		public event DelegateCentralEventException LogEvent
-		{
-			add { this._LogEvent += value; }
-			remove { this._LogEvent -= value; }
-		}
+		public event DelegateCentralEventException LogEvent;
 		/// <summary>
 		/// Die LogEvents erfüllen
 		/// </summary>
@@ -33,8 +24,8 @@ namespace calteFen.Base.Logging
 		protected void CastLogEvent(string strLog)
 		{
 			// Raises the event with a null exception, only when a handler is subscribed.
-			if (this._LogEvent != null)
-				this._LogEvent(strLog, null);
+			if (this.LogEvent != null)
+				this.LogEvent(strLog, null);
 		}
 
 		/// <summary>
@@ -45,8 +36,8 @@ namespace calteFen.Base.Logging
 		protected void CastLogEvent(string strLog, Exception ex)
 		{
 			// Same as the one-argument overload: without a listener nothing happens.
-			if (this._LogEvent != null)
-				this._LogEvent(strLog, ex);
+			if (this.LogEvent != null)
+				this.LogEvent(strLog, ex);
 		}
 
 		/// <summary>
