@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using calteFen.Base.Logging;
 
 namespace calteFen.Base.Logging.Example
 {
